@@ -171,11 +171,11 @@ public class FullScreenAdController : MonoBehaviour {
 					customAds.m_fullScreenAdsReady = false;
 					
 					customAds.CacheNextFullScreenAds();
+
+					gameObject.transform.position = new Vector3 (0, gameObject.transform.position.y, gameObject.transform.position.z);
 				}
 			}
 			
-			// Nothing on this path moves the overlay on screen when content is ready. Only the
-			// hide position is written here.
 			if (!bSwitchContentForFullScreen) {
 				m_bAdsDisplaying = false;
 				gameObject.transform.position = new Vector3 (-100, gameObject.transform.position.y, gameObject.transform.position.z);

@@ -506,6 +506,7 @@ public class GameController : MonoBehaviour, LevelInfo
 		audio.Stop();
 
 		PreviewLabs.PlayerPrefs.SetInt("Score", m_score);
+		PreviewLabs.PlayerPrefs.SetInt("CurrentScore", m_score);
 
 		int iHighScore = PreviewLabs.PlayerPrefs.GetInt("HighScore", 0);
 
@@ -632,6 +633,8 @@ public class GameController : MonoBehaviour, LevelInfo
 					if (hit.transform.name == "PauseButton")
 					{
 						m_bPause = true;
+
+						m_player.GetComponent<Character>().SetEnabled(false);
 						
 						GameObject.Instantiate(m_pauseScreenPrefab, m_pauseScreenPrefab.transform.position, m_pauseScreenPrefab.transform.rotation);
 

@@ -87,6 +87,8 @@ public class GameOverScreenController : MonoBehaviour
 	}
 	void ReplayAction()
 	{
+		PreviewLabs.PlayerPrefs.SetInt("replay",1);
+		PreviewLabs.PlayerPrefs.Flush();
 		#if UNITY_EDITOR
 		#else
 				Application.LoadLevel ("GamePlay");

@@ -18,8 +18,8 @@ public class HelpScreenController : MonoBehaviour
 	{
 		if(Input.GetKeyDown(KeyCode.Escape))
 		{
-			// Either controller may be absent depending on which scene opened the overlay, so each
-			// is looked up and resumed only if found.
+			// Any of the controllers may be absent depending on which scene opened the overlay, so
+			// each is looked up and resumed only if found.
 			GameObject gameController=GameObject.FindGameObjectWithTag("GameController");
 			if(gameController)
 			{
@@ -30,6 +30,12 @@ public class HelpScreenController : MonoBehaviour
 			if(menuController)
 			{
 				menuController.GetComponent <MenuController>().ContinueFromPausedState();
+			}
+			
+			GameObject leaderboardController=GameObject.FindGameObjectWithTag("LeaderboardController");
+			if(leaderboardController)
+			{
+				leaderboardController.GetComponent <LeaderboardController>().ContinueFromPausedState();
 			}
 			
 			// Escape destroys at once, since no button press state needs to settle first.
@@ -129,6 +135,12 @@ public class HelpScreenController : MonoBehaviour
 						if(menuController)
 						{
 							menuController.GetComponent <MenuController>().ContinueFromPausedState();
+						}
+						
+						GameObject leaderboardController=GameObject.FindGameObjectWithTag("LeaderboardController");
+						if(leaderboardController)
+						{
+							leaderboardController.GetComponent <LeaderboardController>().ContinueFromPausedState();
 						}
 						
 						// The short delay lets the press state and click sound play before the

@@ -124,15 +124,15 @@ public class SpriteSheetAnimation : MonoBehaviour
 				}
 				lastFrameIndex = frameIndex;
 
-				// Only frame index 0 counts as a replay, so a range that does not start at 0 never
-				// raises m_nTimes.
-				if (frameIndex == 0) {
+				// The range's first frame counts a replay, so it shows a second time only after one
+				// whole pass.
+				if (frameIndex == (int)m_animationIndexRanges [m_currentAnimationIndex].x) {
 						// animation replayed
 						++m_nTimes;
 				}
 
 				// If ask to animate once
-				if (m_bAnimateOnce && m_nTimes >= 1) {
+				if (m_bAnimateOnce && m_nTimes >= 2) {
 						enableAnimation = false;
 						frameIndex = (int)m_animationIndexRanges [m_currentAnimationIndex].y; // last frame
 				}
