@@ -34,24 +34,29 @@ public class BackWork : MonoBehaviour
 		}
 
 		string[] lines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, atlasFilePath));
-		float[] size = Numbers(lines[0], 0);
+		string[] size = Words(lines[0]);
 		Dictionary<string, Rect> rects = new Dictionary<string, Rect>();
 
 		for (int i = 1; i < lines.Length; i++)
 		{
-			if (lines[i].Trim().Length > 0)
+			string[] frame = Words(lines[i]);
+			if (frame.Length == 5)
 			{
-				float[] rect = Numbers(lines[i], 1);
-				rects[lines[i].Split(' ')[0]] = new Rect(rect[0], rect[1], rect[2], rect[3]);
+				rects[frame[0]] = new Rect(Number(frame[1]), Number(frame[2]), Number(frame[3]), Number(frame[4]));
 			}
 		}
 
-		m_atlasSizes[atlasFilePath] = new Vector2(size[0], size[1]);
+		m_atlasSizes[atlasFilePath] = new Vector2(Number(size[0]), Number(size[1]));
 		m_atlasRects[atlasFilePath] = rects;
 	}
 
-	float[] Numbers(string line, int skip)
+	string[] Words(string line)
 	{
-		return Array.ConvertAll(line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[skip..], s => float.Parse(s, CultureInfo.InvariantCulture));
+		return line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+	}
+
+	float Number(string word)
+	{
+		return float.Parse(word, CultureInfo.InvariantCulture);
 	}
 }

@@ -49,6 +49,7 @@ namespace UnityEngine
 		{
 			if (routine.MoveNext())
 			{
+				// Any other yield waits for the next frame.
 				var wait = routine.Current as WaitForSeconds;
 				Schedule(owner, null, routine, null, wait == null ? Time.deltaTime / 2f : wait.m_seconds, -1f);
 			}
@@ -207,7 +208,7 @@ namespace UnityEngine
 			List<BoxCollider2D> boxes = Active().SelectMany(g => g.m_components.OfType<BoxCollider2D>()).ToList();
 			foreach (Rigidbody2D body in Active().Select(g => g.rigidbody2D).Where(r => r != null && !r.isKinematic).ToList())
 			{
-				body.velocity += (body.m_force + Physics2D.gravity * body.gravityScale) * Time.deltaTime;
+				body.velocity += (body.m_force + Physics2D.gravity) * Time.deltaTime;
 				body.m_force = Vector2.zero;
 				body.transform.position += (Vector3)(body.velocity * Time.deltaTime);
 				BoxCollider2D own = body.GetComponent<BoxCollider2D>();

@@ -48,7 +48,7 @@ namespace UnityEngine
 		public bool enabled = true;
 		public Material material = new Material();
 
-		public Material sharedMaterial { get { return material; } set { material = value; } }
+		public Material sharedMaterial { get { return material; } }
 	}
 
 	public class SpriteRenderer : Renderer
@@ -193,7 +193,6 @@ namespace UnityEngine
 		public Vector2 velocity;
 		public bool isKinematic;
 		public bool fixedAngle;
-		public float gravityScale = 1f;
 
 		public void AddForce(Vector2 force) { m_force += force; }
 	}

@@ -57,7 +57,7 @@ public class JobTests
 		ball.transform.position = hurdle.transform.position - new Vector3(0.3f, 0f, 0f);
 		ball.rigidbody2D.velocity = Vector2.zero;
 		Host.Wait(0.1f);
-		Assert.False(ball.activeSelf);
+		Assert.False(ball.activeInHierarchy);
 		Assert.True(Play.Named("Piece1").activeInHierarchy);
 		Assert.False(controller.audio.isPlaying);
 		Assert.Equal(2, Prefs.GetInt("Score"));
@@ -117,8 +117,7 @@ public class JobTests
 	public void J4_GameOver()
 	{
 		Play.StartPlay(() => Prefs.SetInt("HighScore", 0));
-		Play.Field(Play.Get<GameController>("GameController"), "m_score").SetValue(Play.Get<GameController>("GameController"), 4);
-		Play.HitHurdle();
+		Play.HitHurdle(4);
 		Host.Wait(3.1f);
 		Assert.Equal("Score: 4", Play.Text("GameOverScore"));
 		Assert.Equal("Best: 4", Play.Text("GameOverBest"));
@@ -146,8 +145,7 @@ public class JobTests
 			Prefs.SetString("TGHighScore1Name", "Cy");
 			Prefs.SetInt("TGHighScore1Score", 5);
 		});
-		Play.Field(Play.Get<GameController>("GameController"), "m_score").SetValue(Play.Get<GameController>("GameController"), 5);
-		Play.HitHurdle();
+		Play.HitHurdle(5);
 		Host.LoadScene("Leaderboard");
 		Host.Frame();
 		Assert.True(Play.Get<Renderer>("Name1").enabled);

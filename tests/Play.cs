@@ -34,9 +34,11 @@ static class Play
 		Host.Wait(0.5f);
 	}
 
-	// Puts a hurdle on the ball; the next physics step reports the hit.
-	public static void HitHurdle()
+	// Puts a hurdle on the ball at that score; the next physics step reports the hit.
+	public static void HitHurdle(int score = 0)
 	{
+		GameController controller = Get<GameController>("GameController");
+		Field(controller, "m_score").SetValue(controller, score);
 		Named("LeftHurdle3").transform.position = Named("Ball").transform.position;
 		Host.Frame();
 	}

@@ -82,8 +82,7 @@ public class RuleTests
 	public void HighScoreIsKeptOnAnEqualScore()
 	{
 		Play.StartPlay(() => Prefs.SetInt("HighScore", 3));
-		Play.Field(Play.Get<GameController>("GameController"), "m_score").SetValue(Play.Get<GameController>("GameController"), 3);
-		Play.HitHurdle();
+		Play.HitHurdle(3);
 		Assert.Equal(3, Prefs.GetInt("HighScore"));
 		Assert.False(Prefs.GetBool("ShowHighCelebration", false));
 		Host.Wait(2.1f);
