@@ -60,6 +60,7 @@ namespace UnityEngine
 		{
 			Clear();
 			s_frame = 0;
+			s_pendingLevel = null;
 			Application.persistentDataPath = dataPath;
 		}
 
