@@ -13,16 +13,17 @@ while ((line = Console.ReadLine()) != null)
 	string[] words = line.Trim().Split(' ', 2);
 	string rest = words.Length > 1 ? words[1] : "";
 	string[] parts = rest.Split(' ');
+	GameObject target = Host.Named(parts[0]);
 	float number;
 	KeyCode key;
 
-	if (words[0] == "tap" && Host.Named(rest) != null)
+	if (words[0] == "tap" && parts.Length == 1 && target != null)
 	{
-		Host.Tap(Host.Named(rest));
+		Host.Tap(target);
 	}
-	else if (words[0] == "drag" && parts.Length == 2 && Host.Named(parts[0]) != null && float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+	else if (words[0] == "drag" && parts.Length == 2 && target != null && float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out number))
 	{
-		Host.Drag(Host.Named(parts[0]), number);
+		Host.Drag(target, number);
 	}
 	else if (words[0] == "key" && Enum.TryParse(rest, out key))
 	{
