@@ -20,7 +20,9 @@ public static class Scenes
 		case "Menu":
 		case "MenuPlay":
 			Camera();
-			Make("Menu", 0f, 0f, 0f, null, "MenuController").AddComponent<MenuController>();
+			GameObject menu = Make("Menu", 0f, 0f, 0f, null, "MenuController");
+			menu.AddComponent<Renderer>().material.mainTexture = Texture("Menu");
+			menu.AddComponent<MenuController>();
 			HelpOverlay();
 			return true;
 		}
