@@ -237,7 +237,7 @@ namespace UnityEngine
 			}
 		}
 
-		// The active object of that name that is on screen, the newest first; null when none is.
+		// The newest active object of that name, one on screen before any off it; null when none is.
 		public static GameObject Named(string name)
 		{
 			return Active().Where(g => g.name == name).OrderBy(g => OnScreen(g) ? 1 : 0).LastOrDefault();

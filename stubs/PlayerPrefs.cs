@@ -59,7 +59,8 @@ namespace PreviewLabs
 
 		public static void Flush()
 		{
-			File.WriteAllLines(s_path ?? Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"), Values.Select(pair =>
+			Dictionary<string, object> values = Values;
+			File.WriteAllLines(s_path, values.Select(pair =>
 				string.Join(" ", pair.Value is int ? "int" : pair.Value is bool ? "bool" : "string", Uri.EscapeDataString(pair.Key), Uri.EscapeDataString(Convert.ToString(pair.Value, CultureInfo.InvariantCulture)))));
 		}
 	}
