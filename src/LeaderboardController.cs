@@ -70,8 +70,9 @@ public class LeaderboardController : MonoBehaviour
 						break;
 					}
 				}
-				// Reset to zero so reopening the screen does not insert the same score again.
-				PreviewLabs.PlayerPrefs.SetString("CurrentScore",""+0);
+				// Removed so reopening the screen neither inserts the same score again nor plays the
+				// game-over sound.
+				PreviewLabs.PlayerPrefs.DeleteKey("CurrentScore");
 				SaveScoresIntoPrefs();
 			}
 		}

@@ -50,6 +50,8 @@ namespace PreviewLabs
 
 		public static void SetString(string key, string value) { Values[key] = value; }
 
+		public static void DeleteKey(string key) { Values.Remove(key); }
+
 		public static bool GetBool(string key, bool defaultValue)
 		{
 			return Values.TryGetValue(key, out object value) && value is bool b ? b : defaultValue;

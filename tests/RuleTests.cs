@@ -50,7 +50,7 @@ public class RuleTests
 		});
 		Assert.Equal("30", Play.Text("Score1"));
 		Assert.Equal("P8", Play.Text("Name10"));
-		Assert.Equal("0", Prefs.GetString("CurrentScore"));
+		Assert.Null(Prefs.GetString("CurrentScore"));
 
 		Prefs.SetInt("CurrentScore", 5);
 		Host.LoadScene("Leaderboard");
