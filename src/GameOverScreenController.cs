@@ -3,7 +3,8 @@ using System;
 
 public class GameOverScreenController : MonoBehaviour 
 {
-	private static int m_replayCount = 0;Vector3 m_topRightPosition;
+	private static int m_replayCount = 0;
+	Vector3 m_topRightPosition;
 	Vector3 m_topLeftPosition;
 	public AudioClip m_FireworksAudioClip;
 	public AudioClip m_buttonAudioClip;
