@@ -35,7 +35,7 @@ public class Character : MonoBehaviour
 		{
 			// Velocity is zeroed before the body turns kinematic, so a later enable starts from
 			// rest.
-			rigidbody2D.velocity = new Vector2(0f, 0f);
+			rigidbody2D.velocity = Vector2.zero;
 			
 			rigidbody2D.isKinematic = true;
 		}

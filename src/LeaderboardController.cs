@@ -32,7 +32,7 @@ public class LeaderboardController : MonoBehaviour
 		{
 			m_globalScoreButton.SetActive(false);
 		}
-		m_currentRowColor=new Color(1.0f,1.0f,1.0f,1.0f);
+		m_currentRowColor=Color.white;
 		for(int i=0;i<m_names.Length;i++)
 		{
 			m_names[i].renderer.enabled=false;
@@ -43,7 +43,7 @@ public class LeaderboardController : MonoBehaviour
 		for(int i=0; i<10; i++)
 		{
 			m_listNames.Add("Your Name");
-			m_listScores.Add((int)0);
+			m_listScores.Add(0);
 		}
 		LoadScoresFromPrefs();
 		int score=0;
