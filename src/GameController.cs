@@ -205,7 +205,7 @@ public class GameController : MonoBehaviour, LevelInfo
 		{
 			// Closes the hurdles opened earlier on the wall just touched, after a 0.3 s wait. The
 			// new set opens on the opposite wall.
-			StartCoroutine("AnimateOutLeftBorderHurdlesClose");
+			StartCoroutine("AnimateLeftBorderHurdlesClose");
 
 			// The previous set on this side is dropped before the new set is chosen. The open
 			// coroutine below moves only the hurdles in this list.
@@ -232,11 +232,11 @@ public class GameController : MonoBehaviour, LevelInfo
 				iNumberOfHurdles--;
 			}
 
-			StartCoroutine("AnimateOutRightBorderHurdlesOpen");
+			StartCoroutine("AnimateRightBorderHurdlesOpen");
 		}
 		else
 		{
-			StartCoroutine("AnimateOutRightBorderHurdlesClose");
+			StartCoroutine("AnimateRightBorderHurdlesClose");
 
 			m_leftBorderHurdlesOpen.Clear();
 
@@ -257,11 +257,11 @@ public class GameController : MonoBehaviour, LevelInfo
 				iNumberOfHurdles--;
 			}
 			
-			StartCoroutine("AnimateOutLeftBorderHurdlesOpen");
+			StartCoroutine("AnimateLeftBorderHurdlesOpen");
 		}
 	}
 
-	IEnumerator AnimateOutRightBorderHurdlesClose()
+	IEnumerator AnimateRightBorderHurdlesClose()
 	{
 		yield return new WaitForSeconds(0.3f);
 
@@ -314,7 +314,7 @@ public class GameController : MonoBehaviour, LevelInfo
 		m_rightBorderHurdlesOpen.Clear();
 	}
 
-	IEnumerator AnimateOutRightBorderHurdlesOpen()
+	IEnumerator AnimateRightBorderHurdlesOpen()
 	{
 		if (m_rightBorderHurdlesOpen.Count > 0)
 		{
@@ -358,7 +358,7 @@ public class GameController : MonoBehaviour, LevelInfo
 		}
 	}
 
-	IEnumerator AnimateOutLeftBorderHurdlesClose()
+	IEnumerator AnimateLeftBorderHurdlesClose()
 	{
 		yield return new WaitForSeconds(0.3f);
 
@@ -406,7 +406,7 @@ public class GameController : MonoBehaviour, LevelInfo
 		m_leftBorderHurdlesOpen.Clear();
 	}
 
-	IEnumerator AnimateOutLeftBorderHurdlesOpen()
+	IEnumerator AnimateLeftBorderHurdlesOpen()
 	{
 		if (m_leftBorderHurdlesOpen.Count > 0)
 		{
