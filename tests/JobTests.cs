@@ -5,7 +5,7 @@ using Xunit;
 using Prefs = PreviewLabs.PlayerPrefs;
 
 /// <summary>
-/// One test a job of ../shared/JOBS.md, each through the example's scenes.
+/// One test for each job the game offers, each through the example's scenes.
 /// </summary>
 public class JobTests
 {
@@ -24,7 +24,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J1_RoundOfPlay()
+	public void RoundOfPlay()
 	{
 		Play.StartPlay(() => { Prefs.SetInt("HighScore", 7); Prefs.SetInt("MyTeamIndex", 2); });
 		Assert.Equal(-3.25f, Play.Named("LeftBorder").transform.position.x, 2);
@@ -68,7 +68,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J2_TeamSelection()
+	public void TeamSelection()
 	{
 		Play.Open("GamePlay");
 		Host.Drag(Play.Named("TopScroller"), -1.4f);
@@ -92,7 +92,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J3_Pause()
+	public void Pause()
 	{
 		Play.StartPlay();
 		Rigidbody2D ball = Play.Named("Ball").rigidbody2D;
@@ -114,7 +114,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J4_GameOver()
+	public void GameOver()
 	{
 		Play.StartPlay(() => Prefs.SetInt("HighScore", 0));
 		Play.HitHurdle(4);
@@ -136,7 +136,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J5_LocalTopTen()
+	public void LocalTopTen()
 	{
 		Play.StartPlay(() =>
 		{
@@ -174,7 +174,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J6_HelpOverlay()
+	public void HelpOverlay()
 	{
 		Play.Open("Menu");
 		MenuController menu = Play.Get<MenuController>("Menu");
@@ -192,7 +192,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J7_FullScreenAd()
+	public void FullScreenAd()
 	{
 		Play.StartPlay();
 		Play.HitHurdle();
@@ -211,7 +211,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J8_SpriteSheetAnimation()
+	public void SpriteSheetAnimation()
 	{
 		Play.Open("GamePlay");
 		Material flag = Play.Get<Renderer>("Flag").material;
@@ -230,7 +230,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J9_SoundSetting()
+	public void SoundSetting()
 	{
 		Play.StartPlay(() => Prefs.SetBool("SoundEnabled", false));
 		GameController controller = Play.Get<GameController>("GameController");
